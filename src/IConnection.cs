@@ -1,0 +1,11 @@
+namespace MASTER
+{
+    interface IConnection
+    {
+        string RemoteAddress { get; }
+        void PacketWrite(byte[] mPacketBuf, int length);
+        int PacketRead(byte[] sPacketBuf);
+        void Open();
+        void Close();
+    }
+}
