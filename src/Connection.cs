@@ -10,11 +10,10 @@ namespace MASTER
 
     class Connection
     {
-        private string remoteAddress;
         public string RemoteAddress
         {
             get { return conn.RemoteAddress; }
-            set { remoteAddress = value; }
+            set { conn.RemoteAddress = value; }
         }
 
         private bool isOpen;

@@ -2,7 +2,7 @@ namespace MASTER
 {
     interface IConnection
     {
-        string RemoteAddress { get; }
+        string RemoteAddress { get; set; }
         void PacketWrite(byte[] mPacketBuf, int length);
         int PacketRead(byte[] sPacketBuf);
         void Open();

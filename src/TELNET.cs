@@ -34,13 +34,16 @@ namespace MASTER
         }
         public int PacketRead(byte[] sPacketBuf)
         {
-            for (int i = 0; i < buffer.Length; i++)
+            lock (buffer)
             {
-                sPacketBuf[i] = buffer[i];
+                for (int i = 0; i < buffer.Length; i++)
+                {
+                    sPacketBuf[i] = buffer[i];
+                }
+                int temp = readSize;
+                readSize = 0;
+                return temp;
             }
-            int temp = readSize;
-            readSize = 0;
-            return temp;
         }
         public void Read()
         {
@@ -48,7 +51,10 @@ namespace MASTER
             {
                 while (client.Available > 0 && readSize < buffer.Length)
                 {
-                    readSize += stream.Read(buffer, readSize, Math.Min(client.Available, buffer.Length - readSize));
+                    lock (buffer)
+                    {
+                        readSize += stream.Read(buffer, readSize, Math.Min(client.Available, buffer.Length - readSize));
+                    }
                 }
             }
         }
